@@ -154,11 +154,12 @@ namespace UnityEngine {
 			hitInfo = default;
 			Vector3 d = direction.normalized;
 			foreach (Collider c in Engine.Active<Collider>()) {
+				Vector3 centre = c.transform.position;
 				float near = 0, far = maxDistance;
 				for (int i = 0; i < 3; i++) {
 					// where the ray crosses the box's two faces on this axis
-					float a = (c.transform.position[i] - c.size[i] / 2 - origin[i]) / d[i];
-					float b = (c.transform.position[i] + c.size[i] / 2 - origin[i]) / d[i];
+					float a = (centre[i] - c.size[i] / 2 - origin[i]) / d[i];
+					float b = (centre[i] + c.size[i] / 2 - origin[i]) / d[i];
 					near = Math.Max(near, Math.Min(a, b));
 					far = Math.Min(far, Math.Max(a, b));
 				}

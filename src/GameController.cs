@@ -147,8 +147,6 @@ public class GameController : MonoBehaviour {
 				GenNewOffsetVector();
 			}
 
-			// Lives are never reset here, so after restarting from the win scene all four aliens
-			// are still dead and reaching the action scene wins again at once.
 			if (alien1.lives <= 0 && alien2.lives <= 0 && alien3.lives <= 0 && alien4.lives <= 0) {
 				nextState = GameState.SceneGameWon;
 			}
@@ -254,6 +252,8 @@ public class GameController : MonoBehaviour {
 			// The player is moved before the level and controller are enabled, so they appear at
 			// the start point.
 			this.SetStartAndEndPos(level_5);
+			// each play starts with all four aliens alive
+			alien1.lives = alien2.lives = alien3.lives = alien4.lives = 5;
 			
 			level_5.SetActive(true);
 			

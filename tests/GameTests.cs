@@ -80,7 +80,8 @@ public class GameTests {
 		Play("x", "");
 		Assert.True(game.level_0.activeSelf);
 		Assert.False(game.level_Won.activeSelf);
-		Play("x", "x", "x", "x", "x", "", "");
+		ToAction();
+		Play("");
 		Assert.True(game.level_5.activeSelf);
 		Assert.All(Aliens, a => Assert.Equal(5, a.lives));
 	}
